@@ -161,9 +161,8 @@ namespace Obvovik
                 }
                 if (options.ShowDeleteButton)
                 {
-					// OnClientClick is passed as an ordinary HTML attribute object, so it is
-					// written into the anchor tag as it stands.
-					MvcHtmlString html = System.Web.Mvc.Html.LinkExtensions.ActionLink(helper, options.DeleteButtonText, options.DeleteAction, new { id }, new { OnClientClick = "return confirm('确认删除?');" });
+					// The onclick attribute asks the browser for a confirmation before the link is followed.
+					MvcHtmlString html = System.Web.Mvc.Html.LinkExtensions.ActionLink(helper, options.DeleteButtonText, options.DeleteAction, new { id }, new { onclick = "return confirm('确认删除?');" });
 					writer.Write(html);
                 }
 
