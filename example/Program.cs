@@ -43,7 +43,6 @@ namespace Obvovik.Example
             viewContext.HttpContext = httpContext;
             viewContext.RouteData = routeData;
             viewContext.ViewData = viewPage.ViewData;
-            viewContext.Writer = new StringWriter();
             return new HtmlHelper(viewContext, viewPage, routes);
         }
 

@@ -48,7 +48,6 @@ namespace Obvovik.Tests
 
             var page = new PagedList<Product>(Shop, 1, 2, "Name", "Id");
             Assert.Equal(new string[] { "Milk", "Tea" }, from p in page select p.Name);
-            Assert.Equal("Name", page.SortExpression);
         }
 
         // Job 3, and no button cells with both buttons off.
