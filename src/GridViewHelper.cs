@@ -57,7 +57,7 @@ namespace Obvovik
             writer.RenderEndTag();
 
             //添加分页行
-            RenderPagerRow(helper, writer, (PagedList<T>)list, columns.Count());
+            RenderPagerRow(helper, writer, (PagedList<T>)list, columns.Count() + (options.ShowEditButton || options.ShowDeleteButton ? 1 : 0));
 
             writer.RenderEndTag();
             // InnerWriter is the StringWriter created above, so this returns all the markup
@@ -182,7 +182,7 @@ namespace Obvovik
             writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 
             // The attribute must be added before RenderBeginTag so that it lands on the td. The
-            // span equals the count of data columns.
+            // span covers every column, the Edit/Delete one included.
             writer.AddAttribute(HtmlTextWriterAttribute.Colspan, columnCount.ToString());
 
             writer.RenderBeginTag(HtmlTextWriterTag.Td);

@@ -85,7 +85,7 @@ namespace Obvovik.Tests
         {
             var html = Grid(Shop, 1, 1, "Name");
 
-            Assert.Contains("<td colspan=\"3\"><a href=\"/Products/List?PageIndex=1&amp;SortExpression=Name\">&lt;&lt;&lt;</a>&nbsp;"
+            Assert.Contains("<td colspan=\"4\"><a href=\"/Products/List?PageIndex=1&amp;SortExpression=Name\">&lt;&lt;&lt;</a>&nbsp;"
                 + "<a href=\"/Products/List?PageIndex=1&amp;SortExpression=Name\">1</a>&nbsp;<strong>2</strong>&nbsp;"
                 + "<a href=\"/Products/List?PageIndex=3&amp;SortExpression=Name\">3</a>&nbsp;"
                 + "<a href=\"/Products/List?PageIndex=4&amp;SortExpression=Name\">4</a>&nbsp;"
