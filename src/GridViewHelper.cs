@@ -87,19 +87,19 @@ namespace Obvovik
 
                 writer.RenderBeginTag(HtmlTextWriterTag.Th);
                 var action = (string)helper.ViewContext.RouteData.Values["action"];//当前的Action名称
-                string test = null;
+                string link = null;
                 if (options.Columns == null)
                 {
-                    test = helper.ActionLink(@col, action, new { orderby = @col }).ToHtmlString();
+                    link = helper.ActionLink(col, action, new { orderby = col }).ToHtmlString();
                 }
                 else
                 {
                     // options.Columns holds display captions in the same order as columns. It
                     // needs at least as many entries as there are columns.
-                    test = helper.ActionLink(options.Columns[i], action, new { orderby = @col }).ToHtmlString();
+                    link = helper.ActionLink(options.Columns[i], action, new { orderby = col }).ToHtmlString();
                     i++;
                 }
-                writer.Write(test);
+                writer.Write(link);
                 writer.RenderEndTag();
             }
             bool isShowButton = options.ShowEditButton || options.ShowDeleteButton;
