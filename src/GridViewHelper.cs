@@ -192,9 +192,8 @@ namespace Obvovik
             // previous page.
             if (items.PageIndex >= 1)
             {
-                var test1 = string.Format("{0}", "<<<");
-                var a1 = helper.ActionLink(test1, action, new { PageIndex = items.PageIndex, SortExpression = items.SortExpression });
-                writer.Write(a1 + "&nbsp;");
+                var previousLink = helper.ActionLink("<<<", action, new { PageIndex = items.PageIndex, SortExpression = items.SortExpression });
+                writer.Write(previousLink + "&nbsp;");
             }
 
             //计算显示页码位起点,终点
@@ -226,16 +225,13 @@ namespace Obvovik
             //首页
             if (contentStart > 3)
             {
-                var test1 = string.Format("{0}", "1");
-                var a1 = helper.ActionLink(test1, action, new { PageIndex = 1, SortExpression = items.SortExpression });
-                writer.Write(a1 + "&nbsp;");
+                var firstLink = helper.ActionLink("1", action, new { PageIndex = 1, SortExpression = items.SortExpression });
+                writer.Write(firstLink + "&nbsp;");
 
-                var test2 = string.Format("{0}", "2");
-                var b1 = helper.ActionLink(test2, action, new { PageIndex = 2, SortExpression = items.SortExpression });
-                writer.Write(b1 + "&nbsp;");
+                var secondLink = helper.ActionLink("2", action, new { PageIndex = 2, SortExpression = items.SortExpression });
+                writer.Write(secondLink + "&nbsp;");
 
-                var test3 = string.Format("{0}", "...");
-                writer.Write(test3);
+                writer.Write("...");
             }
             //计数状态
             for (int i = contentStart; i < contentEnd; i++)
@@ -248,33 +244,28 @@ namespace Obvovik
                 }
                 else
                 {
-                    var test = string.Format("{0}", i + 1);
-                    var a = helper.ActionLink(test, action, new { PageIndex = i + 1, SortExpression = items.SortExpression });
-                    writer.Write(a + "&nbsp;");
+                    var pageLink = helper.ActionLink((i + 1).ToString(), action, new { PageIndex = i + 1, SortExpression = items.SortExpression });
+                    writer.Write(pageLink + "&nbsp;");
                 }
             }
             //末页
             if (contentEnd < items.TotalPageCount - 3)
             {
-                var test1 = string.Format("{0}", "...");
-                writer.Write(test1);
+                writer.Write("...");
 
-                var test2 = string.Format("{0}", items.TotalPageCount - 1);
-                var a1 = helper.ActionLink(test2, action, new { PageIndex = items.TotalPageCount - 1, SortExpression = items.SortExpression });
-                writer.Write(a1 + "&nbsp;");
+                var secondLastLink = helper.ActionLink((items.TotalPageCount - 1).ToString(), action, new { PageIndex = items.TotalPageCount - 1, SortExpression = items.SortExpression });
+                writer.Write(secondLastLink + "&nbsp;");
 
-                var test3 = string.Format("{0}", items.TotalPageCount);
-                var b1 = helper.ActionLink(test3, action, new { PageIndex = items.TotalPageCount, SortExpression = items.SortExpression });
-                writer.Write(b1 + "&nbsp;");
+                var lastLink = helper.ActionLink(items.TotalPageCount.ToString(), action, new { PageIndex = items.TotalPageCount, SortExpression = items.SortExpression });
+                writer.Write(lastLink + "&nbsp;");
             }
 
             // PageIndex + 2 is the next page in one-based terms. The link appears only while that
             // page still exists.
             if (items.PageIndex + 2 <= items.TotalPageCount)
             {
-                var test1 = string.Format("{0}", ">>>");
-                var a1 = helper.ActionLink(test1, action, new { PageIndex = items.PageIndex + 2, SortExpression = items.SortExpression });
-                writer.Write(a1 + "&nbsp;");
+                var nextLink = helper.ActionLink(">>>", action, new { PageIndex = items.PageIndex + 2, SortExpression = items.SortExpression });
+                writer.Write(nextLink + "&nbsp;");
             }
 
             writer.RenderEndTag();
