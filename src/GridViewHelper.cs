@@ -62,9 +62,7 @@ namespace Obvovik
             writer.RenderEndTag();
             // InnerWriter is the StringWriter created above, so this returns all the markup
             // written to it.
-            var result = writer.InnerWriter.ToString();
-
-            return result;
+            return writer.InnerWriter.ToString();
         }
 
 
@@ -162,7 +160,7 @@ namespace Obvovik
                 if (options.ShowDeleteButton)
                 {
 					// The onclick attribute asks the browser for a confirmation before the link is followed.
-					MvcHtmlString html = System.Web.Mvc.Html.LinkExtensions.ActionLink(helper, options.DeleteButtonText, options.DeleteAction, new { id }, new { onclick = "return confirm('确认删除?');" });
+					MvcHtmlString html = helper.ActionLink(options.DeleteButtonText, options.DeleteAction, new { id }, new { onclick = "return confirm('确认删除?');" });
 					writer.Write(html);
                 }
 
